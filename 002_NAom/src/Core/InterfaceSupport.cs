@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace NAom.Core
+{
+	/// <summary>
+	/// Turns interface declarations into property types so a generated type can expose the same
+	/// named, typed properties.
+	/// </summary>
+	public static class InterfaceSupport
+	{
+		public static IPropertyType[] DerivePropertyTypes(params Type[] interfaceTypes)
+		{
+			if (interfaceTypes == null)
+				{ throw new ArgumentNullException("interfaceTypes"); }
+
+			var propertyTypes = new List<IPropertyType>();
+
+			// Results are concatenated in argument order; an interface listed twice, or shared as
+			// a base, yields duplicate entries.
+			foreach (var interfaceType in interfaceTypes)
+				{ propertyTypes.AddRange(DerivePropertyTypes(interfaceType)); }
+
+			return propertyTypes.ToArray();
+		}
+
+		public static IPropertyType[] DerivePropertyTypes<TInterface>()
+		{
+			return DerivePropertyTypes(typeof(TInterface));
+		}
+
+		public static IPropertyType[] DerivePropertyTypes(Type interfaceType)
+		{
+			if (interfaceType == null)
+				{ throw new ArgumentNullException("interfaceType"); }
+
+			if (!(interfaceType.IsInterface))
+				{ throw new ArgumentException(SR.InterfaceTypeExpected(interfaceType), "interfaceType"); }
+
+			// Base interfaces are included here, but only one level deep, because the recursive
+			// call uses the overload without bases.
+			System.Collections.Generic.IEnumerable<PropertyInfo> propertyInfoEnumerable = FindProperties(interfaceType, true);
+			return CreatePropertyTypes(propertyInfoEnumerable);
+		}
+
+		public static IEnumerable<PropertyInfo> FindProperties(Type interfaceType)
+		{
+			return FindProperties(interfaceType, false);
+		}
+
+		public static IEnumerable<PropertyInfo> FindProperties(Type interfaceType, bool includeBaseInterface)
+		{
+			if (interfaceType == null)
+				{ throw new ArgumentNullException("interfaceType"); }
+
+			if (!(interfaceType.IsInterface))
+				{ throw new ArgumentException(SR.InterfaceTypeExpected(interfaceType), "interfaceType"); }
+
+			var propertyInfoList = new List<PropertyInfo>();
+			// Type.GetProperties on an interface returns only that interface's own members, so
+			// inherited properties must be gathered separately.
+			propertyInfoList.AddRange(interfaceType.GetProperties(BindingFlags.Instance | BindingFlags.Public));
+
+			if (includeBaseInterface)
+				{ foreach (var type in interfaceType.GetInterfaces()) {	propertyInfoList.AddRange(FindProperties(type)); } }
+
+			return propertyInfoList;
+		}
+
+		public static IPropertyType[] CreatePropertyTypes(IEnumerable<PropertyInfo> propertyInfoEnumerable)
+		{
+			if (propertyInfoEnumerable == null)
+				{ throw new ArgumentNullException("propertyInfoEnumerable"); }
+
+			var genericPropertyTypeType = typeof(PropertyType<>);
+			var propertyTypeList = new List<IPropertyType>();
+
+			foreach (var propertyInfo in propertyInfoEnumerable)
+			{
+				// Closes PropertyType<> over the property's own data type, e.g. an int property
+				// becomes PropertyType<int> named after the property.
+				var closedGenericType = genericPropertyTypeType.MakeGenericType(new Type[] { propertyInfo.PropertyType });
+				var propertyType = (IPropertyType) Activator.CreateInstance(closedGenericType, new object[] { propertyInfo.Name });
+				propertyTypeList.Add(propertyType);
+			}
+
+			return propertyTypeList.ToArray();
+		}
+	}
+}
