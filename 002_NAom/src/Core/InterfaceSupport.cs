@@ -16,14 +16,14 @@ namespace NAom.Core
 			if (interfaceTypes == null)
 				{ throw new ArgumentNullException("interfaceTypes"); }
 
-			var propertyTypes = new List<IPropertyType>();
+			var propertyInfoList = new List<PropertyInfo>();
 
-			// Results are concatenated in argument order; an interface listed twice, or shared as
-			// a base, yields duplicate entries.
+			// Results keep argument order; an interface listed twice, or shared as a base, gives
+			// each of its properties once.
 			foreach (var interfaceType in interfaceTypes)
-				{ propertyTypes.AddRange(DerivePropertyTypes(interfaceType)); }
+				{ propertyInfoList.AddRange(FindProperties(interfaceType, true).Except(propertyInfoList).ToList()); }
 
-			return propertyTypes.ToArray();
+			return CreatePropertyTypes(propertyInfoList);
 		}
 
 		public static IPropertyType[] DerivePropertyTypes<TInterface>()

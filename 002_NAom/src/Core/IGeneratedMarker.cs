@@ -1,0 +1,9 @@
+namespace NAom.Core
+{
+	/// <summary>
+	/// Implemented by every class that NAom generates.
+	/// </summary>
+	public interface IGeneratedMarker
+	{
+	}
+}
