@@ -12,6 +12,14 @@ namespace NAom {
             }
         }
         
+        internal static string BaseTypeNotDerived(object baseType, object requiredType) {
+            string s = "BaseTypeNotDerived";
+            object[] args = new object[2];
+            args[0] = baseType;
+            args[1] = requiredType;
+            return SR.Keys_SR.GetString(s, args);
+        }
+        
         internal static string InterfaceTypeExpected(object type) {
             string s = "InterfaceTypeExpected";
             object[] args = new object[1];
@@ -46,6 +54,8 @@ namespace NAom {
         }
         
         internal class Keys_SR {
+            
+            internal const string BaseTypeNotDerived = "BaseTypeNotDerived";
             
             internal const string InterfaceTypeExpected = "InterfaceTypeExpected";
             

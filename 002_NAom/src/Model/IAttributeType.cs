@@ -1,4 +1,5 @@
 using NAom.Core;
+using System;
 
 namespace NAom.Model
 {
@@ -7,6 +8,7 @@ namespace NAom.Model
 	/// </summary>
 	public interface IAttributeType : INamedItem
 	{
+		Type DataType { get; }
 		IPropertyType PropertyType { get; set; }
 	}
 }

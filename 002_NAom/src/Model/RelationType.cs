@@ -22,10 +22,8 @@ namespace NAom.Model
 			if (baseType == null)
 				{ throw new ArgumentNullException("baseType"); }
 
-			// A base type not derived from Relation also raises ArgumentNullException, not
-			// ArgumentException.
 			if (!typeof(Relation).IsAssignableFrom(baseType))
-				{ throw new ArgumentNullException("baseType"); }
+				{ throw new ArgumentException(SR.BaseTypeNotDerived(baseType, typeof(Relation)), "baseType"); }
 
 			if (leftEntityType == null)
 				{ throw new ArgumentNullException("leftEntityType"); }
