@@ -92,7 +92,9 @@ namespace Tests
 			Assert.Equal("ok", ResxValue(input + ".resx", "Last"));
 			Assert.True(File.Exists(Path.Combine(_folder, "Strings.cs")));
 
-			Assert.Equal(1, Generate(Path.Combine(_folder, "missing.txt")).ExitCode);
+			var missing = Generate(Path.Combine(_folder, "missing.txt"));
+			Assert.Equal(1, missing.ExitCode);
+			Assert.Contains("Cannot find file", missing.Error);
 			Assert.Contains("Usage", Generate().Error);
 			Assert.Equal(1, Generate(input, input).ExitCode);
 			Assert.Equal(1, Generate("-?", input).ExitCode);
