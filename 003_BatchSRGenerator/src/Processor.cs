@@ -45,7 +45,7 @@ namespace SRGenerator.CustomTool
 			string baseName = string.IsNullOrEmpty(ns) ? fileName : ns + "." + fileName;
 
 			CodeNamespace codeNamespace = new CodeNamespace(ns);
-			codeNamespace.Types.Add(CreateClass(className, baseName, entries.OrderBy(e => e.Name, StringComparer.Ordinal), publicClass));
+			codeNamespace.Types.Add(CreateClass(className, baseName, entries.OrderBy(e => e.Name, StringComparer.Ordinal).ToList(), publicClass));
 
 			CodeGeneratorOptions options = new CodeGeneratorOptions();
 			options.BracingStyle = "Block";
