@@ -84,8 +84,6 @@ namespace BatchSRGenerator
                 inputFileName = resourceProcessor.GenerateResourceFile(inputFileName, this);
             }
 
-            ICodeGenerator codeGen = _provider.CreateGenerator();
-
             // When the input was a .resx file, inputFileName now names the resource file
             // GenerateResourceFile produced, so generation reads that file.
             StringBuilder builder = resourceProcessor.GenerateCode(inputFileName, ns, this, false);
