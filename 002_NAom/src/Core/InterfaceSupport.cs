@@ -39,10 +39,8 @@ namespace NAom.Core
 			if (!(interfaceType.IsInterface))
 				{ throw new ArgumentException(SR.InterfaceTypeExpected(interfaceType), "interfaceType"); }
 
-			// Base interfaces are included here, but only one level deep, because the recursive
-			// call uses the overload without bases.
-			System.Collections.Generic.IEnumerable<PropertyInfo> propertyInfoEnumerable = FindProperties(interfaceType, true);
-			return CreatePropertyTypes(propertyInfoEnumerable);
+			// Base interfaces are included at every level, as GetInterfaces returns them all.
+			return CreatePropertyTypes(FindProperties(interfaceType, true));
 		}
 
 		public static IEnumerable<PropertyInfo> FindProperties(Type interfaceType)
