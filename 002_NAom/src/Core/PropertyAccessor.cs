@@ -28,8 +28,7 @@ namespace NAom.Core
 			if (target == null)
 				{ throw new ArgumentNullException("target"); }
 
-			var value = _getter(target);
-			return value;
+			return _getter(target);
 		}
 
 		public void SetProperty(TTarget target, TValue value)
@@ -47,8 +46,7 @@ namespace NAom.Core
 
 			// The untyped path casts the target and value; a wrong target type or a null value for
 			// a value-type TValue throws InvalidCastException or NullReferenceException.
-			var targetOfTType = (TTarget) target;
-			return GetProperty(targetOfTType);
+			return GetProperty((TTarget) target);
 		}
 
 		void IPropertyAccessor.SetPropertyValue(object target, object value)
@@ -56,8 +54,7 @@ namespace NAom.Core
 			if (target == null)
 				{ throw new ArgumentNullException("target"); }
 
-			var targetOfTType = (TTarget) target;
-			SetProperty(targetOfTType, (TValue) value);
+			SetProperty((TTarget) target, (TValue) value);
 		}
 	}
 }

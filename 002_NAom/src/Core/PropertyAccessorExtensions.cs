@@ -62,8 +62,7 @@ namespace NAom.Core
 			// Assumes every IPropertyType passed here also implements IInternalPropertyType;
 			// otherwise the cast throws.
 			var internalPropertyType = (IInternalPropertyType) propertyType;
-			var untypedValue = internalPropertyType.PropertyAccessor.GetPropertyValue(target);
-			var value = (TValue) untypedValue;
+			var value = internalPropertyType.PropertyAccessor.GetPropertyValue(target);
 			return (TValue) internalPropertyType.RevertToDefaultValue(target, value);
 		}
 
