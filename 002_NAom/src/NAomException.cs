@@ -4,11 +4,9 @@ using System.Runtime.Serialization;
 
 namespace NAom
 {
-    using MyBase = Exception;
-    
     /// <summary>Base class for all exceptions thrown by NAom.</summary>
     [Serializable]
-    public class NAomException : MyBase
+    public class NAomException : Exception
     {
         #region NAomException()
         public NAomException() { }
@@ -40,7 +38,6 @@ namespace NAom
 		{ }
         #endregion
 
-        // add one additional constructor
         #region NAomException(string format,object[] args)
         protected internal NAomException(string format, params object[] args)
             : base(string.Format(CultureInfo.InvariantCulture, format, args))
